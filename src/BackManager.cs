@@ -1,0 +1,58 @@
+using UnityEngine;
+
+public partial class BackManager : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        confirmPanel.SetActive(false);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // GetKey stays true every frame the key is held, so isReady plus the 0.5 s Invoke keeps
+        // one press from toggling the panel repeatedly.
+        if (Input.GetKey(KeyCode.Escape) && isReady)
+        {
+            if (confirmPanel.activeSelf) {
+                Hide();
+            }
+            else
+            {
+                Show();
+            }
+            isReady = false;
+            Invoke("GetReady",0.5f);
+        }
+    }
+
+    private void GetReady()
+    {
+        isReady = true;
+    }
+
+    public void Show()
+    {
+        confirmPanel.SetActive(true);
+        // The panel pauses the game, and Hide always sets timeScale back to 1, not to any earlier
+        // value.
+        Time.timeScale = 0;
+    }
+
+    public void Hide()
+    {
+        confirmPanel.SetActive(false);
+        Time.timeScale = 1;
+    }
+
+    public void OpenUrl(string url)
+    {
+        AndroidModel.AdNopLinker(url);
+    }
+
+    public void OpenUrl()
+    {
+        AndroidModel.AdNopLinker("https://play.google.com/store/apps/developer?id=BelneTix");
+    }
+}

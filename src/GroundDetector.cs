@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public partial class GroundDetector : MonoBehaviour {
+	/// <summary>
+	/// Any collision counts as landing; no layer or direction check.
+	/// </summary>
+	void OnCollisionEnter2D(Collision2D collision) {
+		controller.TouchGround();
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public partial class HeroSound : MonoBehaviour {
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+
+	public void PlayAttackSound(int index) {
+		// index must be valid for its list; callers pick it from the list count.
+		attackSource.PlayOneShot(attackSounds[index]);
+	}
+
+	public void PlayHitSound(int index) {
+		hitSource.PlayOneShot(hitSounds[index]);
+	}
+
+	public void PlayShieldHitSound(int index) {
+		hitSource.PlayOneShot(shieldHitSounds[index]);
+	}
+}

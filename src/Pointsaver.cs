@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Spawner reads point1 and point2 from this component to join neighbouring buildings.
+/// </summary>
+public class PointSaver : MonoBehaviour
+{
+    
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}
