@@ -3,6 +3,14 @@ using GoogleMobileAds.Api;
 
 public partial class AdsManager : MonoBehaviour
 {
+    public string bannerAdUnitId;
+    public string interstitialAdUnitId;
+    public string rewarededAdUnitId;
+    public bool showInitial;
+    private BannerView bannerView;
+    private InterstitialAd interstitial;
+    private RewardBasedVideoAd rewardBasedVideo;
+
     // Start is called before the first frame update
     void Start()
     {

@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class BackManager : MonoBehaviour
 {
+    public GameObject confirmPanel;
+    private bool isReady = true;
+
     // Start is called before the first frame update
     void Start()
     {

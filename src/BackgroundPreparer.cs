@@ -1,6 +1,10 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public partial class BackgroundPreparer : MonoBehaviour {
+	public List<GameObject> backgrounds = new List<GameObject>();
+	public int backgroundId;
+
 	// Use this for initialization
 	void Start () {
 		for (int i = 0; i < backgrounds.Count; i++) {

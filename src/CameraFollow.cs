@@ -2,6 +2,12 @@ using UnityEngine;
 
 public partial class CameraFollow : MonoBehaviour
 {
+    public Transform target;
+    public float distance;
+    private Camera cam;
+    private float size;
+    private float initialY;
+
     #region unity
     // Start is called before the first frame update
     void Start()

@@ -1,6 +1,12 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public partial class CameraTargetChanger : MonoBehaviour {
+	public CameraFollow camFol;
+	public List<Transform> targets = new List<Transform>();
+	public float interval;
+	private int index;
+
 	// Use this for initialization
 	void Start () {
 		InvokeRepeating("ChangeTarget", 0, interval);

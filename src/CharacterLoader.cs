@@ -1,6 +1,16 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public partial class CharacterLoader : MonoBehaviour {
+	public bool isMainCharacter;
+	public string charname;
+	public List<GameObject> characters = new List<GameObject>();
+	public CameraFollow camFollow;
+	public HeroGameLord gameManager;
+	public JoystickController joystickController;
+	public HPBarManager barManager;
+	private int selected;
+
 	// Use this for initialization
 	void Start () {
 		// Only the player's loader reads the saved choice and wires camera, game manager, joystick

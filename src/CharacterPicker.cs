@@ -1,7 +1,16 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 public partial class CharacterPicker : MonoBehaviour {
+	public bool display;
+	public string charname;
+	public List<GameObject> characters = new List<GameObject>();
+	public List<bool> unlockedCharacters = new List<bool>();
+	public List<CostumeLocker> costumeLockers = new List<CostumeLocker>();
+	public Text charText;
+	private int selected;
+
 	// Use this for initialization
 	void Start () {
 		selected = PlayerPrefs.GetInt(charname + "Selected");

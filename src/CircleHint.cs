@@ -1,6 +1,11 @@
 using UnityEngine;
 
 public partial class CircleHint : MonoBehaviour {
+	public float minSize;
+	public float maxSize;
+	public float speed;
+	private bool enlarging;
+
 	// Use this for initialization
 	void Start () {
 		

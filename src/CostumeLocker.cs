@@ -2,6 +2,14 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public partial class CostumeLocker : MonoBehaviour {
+	public CharacterPicker picker;
+	public int index;
+	public string targetData;
+	public int minimum;
+	public GameObject locker;
+	public Text currentTxt;
+	public Text targetTxt;
+
 	// Use this for initialization
 	void Start () {
 		

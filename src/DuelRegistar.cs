@@ -1,7 +1,24 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public partial class DuelRegistar : MonoBehaviour
 {
+    public bool isDuel;
+    public bool randomizeFighter;
+    public bool AI1;
+    public bool AI2;
+    public List<GameObject> fighters = new List<GameObject>();
+    public Transform spawn1;
+    public Transform spawn2;
+    public Transform container;
+    public JoystickController joystick;
+    public HPBarManager bar1;
+    public HPBarManager bar2;
+    public HeroGameLord gameManager;
+    public CameraFollow camFollow;
+    private GameObject fighter1;
+    private GameObject fighter2;
+
     // Start is called before the first frame update
     void Start()
     {

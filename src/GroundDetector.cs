@@ -1,6 +1,8 @@
 using UnityEngine;
 
 public partial class GroundDetector : MonoBehaviour {
+	public HeroControl controller;
+
 	/// <summary>
 	/// Any collision counts as landing; no layer or direction check.
 	/// </summary>

@@ -3,6 +3,17 @@ using UnityEngine.UI;
 
 public partial class HPBarManager : MonoBehaviour
 {
+    public GameObject target;
+    public bool delayedRefresh;
+    public Text heroName;
+    public Image head;
+    public Image greenBar;
+    public Image yellowBar;
+    public GameObject combo;
+    public Text comboNumber;
+    private HeroStats stats;
+    private HeroControl controller;
+
     // Start is called before the first frame update
     void Start()
     {

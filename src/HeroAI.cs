@@ -1,6 +1,15 @@
 using UnityEngine;
 
 public partial class HeroAI : MonoBehaviour {
+	public HeroControl controller;
+	public float aggressiveness;
+	public float attackRange;
+	public float duckTendency;
+	public float jumpTendency;
+	private string state = "IDLE";
+	private string lastState;
+	private float stateTime;
+
 	// Use this for initialization
 	void Start () {
 		// Values outside 0..100 are pulled back so the attack chances below stay between zero and

@@ -2,6 +2,35 @@ using UnityEngine;
 
 public partial class HeroControl : MonoBehaviour
 {
+    public HeroStats stats;
+    public Animator anim;
+    public Rigidbody2D body;
+    public LayerMask targets;
+    public float detectionRange;
+    public GameObject target;
+    public Transform container;
+    public HeroHitter hand1;
+    public HeroHitter hand2;
+    public HeroHitter foot1;
+    public HeroHitter foot2;
+    public GameObject projectileModel;
+    public bool projectileAlwaysHold;
+    public GameObject shieldOn;
+    public GameObject shieldOff;
+    public GameObject stunStars;
+    public bool isDespawn;
+    public bool isLocked;
+    public bool isDead;
+    private GameObject projectile;
+    private float direction;
+    private float gravity;
+    private Vector3 initialSize;
+    private bool isOnGround;
+    private bool justJumped;
+    private bool isDucking;
+    private bool isDown;
+    private bool movementLock;
+
     #region unity
 
     // Start is called before the first frame update

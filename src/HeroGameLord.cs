@@ -2,6 +2,18 @@ using UnityEngine;
 
 public partial class HeroGameLord : MonoBehaviour
 {
+    public HeroControl fighter1;
+    public HeroControl fighter2;
+    public MobSpawner spawner;
+    public CameraFollow cam;
+    public Transform controls;
+    public GameObject winGame;
+    public GameObject loseGame;
+    public LevelManager levelManager;
+    public AdsManager adsManager;
+    public UnlockNotificationSystem unlockSystem;
+    private bool gameEnd;
+
     // Start is called before the first frame update
     void Start()
     {

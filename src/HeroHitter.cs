@@ -1,6 +1,16 @@
 using UnityEngine;
 
 public partial class HeroHitter : MonoBehaviour {
+	public GameObject self;
+	public HeroStats stats;
+	public float damageMultiplier;
+	public float forceMultiplier;
+	public TrailRenderer trail;
+	public GameObject shockwaveModel;
+	public GameObject shockwaveContainer;
+	private bool activated;
+	private float painIndex;
+
 	// Use this for initialization
 	void Start () {
 		if (trail) {

@@ -1,6 +1,13 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public partial class HeroSound : MonoBehaviour {
+	public AudioSource attackSource;
+	public AudioSource hitSource;
+	public List<AudioClip> attackSounds = new List<AudioClip>();
+	public List<AudioClip> hitSounds = new List<AudioClip>();
+	public List<AudioClip> shieldHitSounds = new List<AudioClip>();
+
 	// Use this for initialization
 	void Start () {
 		

@@ -1,6 +1,31 @@
 using UnityEngine;
 
 public partial class HeroStats : MonoBehaviour {
+	public string fighterName;
+	public Color colorTheme;
+	public SpriteRenderer targetHead;
+	public HeroSound soundManager;
+	public float maxHp;
+	public float curHp;
+	public float hpRegen;
+	public float attack;
+	public float defense;
+	public float force;
+	public float speed;
+	public float acceleration;
+	public float jumpForce;
+	public float animSpeed;
+	public float stunEndurance;
+	public float pain;
+	public float painEndurance;
+	public bool isShielding;
+	public float shieldBonus;
+	public float shieldEnduranceBonus;
+	public float skill;
+	public float curSkill;
+	public float curCombo;
+	private float comboCountdown;
+
 	// Use this for initialization
 	void Start () {
 		curHp = maxHp;

@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public partial class InitialUnlocker : MonoBehaviour {
+	public List<int> defaultLevels = new List<int>();
+
 	// Use this for initialization
 	void Start () {
 		// Runs every start, so default levels stay unlocked even after resets.

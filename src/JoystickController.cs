@@ -3,6 +3,13 @@ using UnityEngine.EventSystems;
 
 public partial class JoystickController : MonoBehaviour, IPointerDownHandler,IPointerUpHandler
 {
+    public HeroControl fighter;
+    public GameObject joystick;
+    public GameObject joystickContainer;
+    public GameObject skillButton;
+    private Vector3 distancePos;
+    private Vector3 lastPointerPos;
+
     /// <summary>
     /// This is set by pointer down and up on this object, and Update steers only while it is true.
     /// </summary>

@@ -1,6 +1,11 @@
 using UnityEngine;
 
 public partial class LevelLoader : MonoBehaviour {
+	public bool isArmy;
+	public MobSpawner armySpawner;
+	public CharacterLoader charLoader;
+	public BackgroundPreparer backgroundPrep;
+
 	// Use this for initialization
 	void Start () {
 		if (isArmy) {

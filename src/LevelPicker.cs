@@ -3,6 +3,13 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public partial class LevelPicker : MonoBehaviour {
+	public int level;
+	public Button levelButton;
+	public Text levelText;
+	public Color unlockedColor;
+	public Color lockedColor;
+	public GameObject circleHint;
+
 	// Use this for initialization
 	void Start () {
 		if (PlayerPrefs.GetInt("level" + level) == 1) { 

@@ -1,7 +1,10 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public partial class LevelPreparer : MonoBehaviour {
+	public List<LevelData> levelData = new List<LevelData>();
+
 	// Use this for initialization
 	void Start () {
 		// Copies the target level's data into preferences before the scene loads, for LevelLoader

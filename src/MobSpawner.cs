@@ -1,7 +1,21 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 public partial class MobSpawner : MonoBehaviour {
+	public List<GameObject> model = new List<GameObject>();
+	public List<int> spawnIdSequence = new List<int>();
+	public List<Transform> spawners = new List<Transform>();
+	public Transform container;
+	public int maximumSpawned;
+	public float spawnDelay;
+	public string enemyTitle;
+	public Text killCountText;
+	public bool finished;
+	private List<GameObject> spawnedArmy = new List<GameObject>();
+	private int counterIdSequence;
+	private int killCount;
+
 	// Use this for initialization
 	void Start () {
 		InvokeRepeating("Spawn", 0.1f, spawnDelay);

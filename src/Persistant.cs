@@ -1,6 +1,10 @@
 using UnityEngine;
 
 public partial class Persistant : MonoBehaviour {
+	public int type;
+	public bool alwaysNew;
+	public bool keep;
+
 	// Use this for initialization
 	void Start () {
 		

@@ -5,6 +5,8 @@ using UnityEngine;
 /// </summary>
 public class PointSaver : MonoBehaviour
 {
+    public Transform point1;
+    public Transform point2;
     
 
     // Start is called before the first frame update

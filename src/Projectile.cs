@@ -1,6 +1,23 @@
 using UnityEngine;
 
 public partial class Projectile : MonoBehaviour {
+	public GameObject thrower;
+	public Rigidbody2D body;
+	public TrailRenderer trail;
+	public float attack;
+	public float force;
+	public float painIndex;
+	public float lockTime;
+	public float throwPower;
+	public float rotation;
+	public float timeDespawn;
+	public bool everlasting;
+	public bool isThrownWeapon;
+	public GameObject shockwaveModel;
+	public Transform shockwaveContainer;
+	private bool activated;
+	private GameObject previousTarget;
+
 	// Use this for initialization
 	void Start () {
 	}

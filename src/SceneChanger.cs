@@ -2,6 +2,12 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public partial class SceneChanger : MonoBehaviour {
+	public CanvasGroup fader;
+	public bool timedChange;
+	public float timeChange;
+	public string timedTarget;
+	private string savedScene;
+
 	// Use this for initialization
 	void Start () {
 		if (fader) {

@@ -1,6 +1,12 @@
 using UnityEngine;
 
 public partial class ShockWave : MonoBehaviour {
+	public float maxSize;
+	public float enlargeSpeed;
+	public SpriteRenderer spriteren;
+	private float fade = 1;
+	private float fadeStep;
+
 	// Use this for initialization
 	void Start () {
 		// Starts invisible until StartEffect grows it.

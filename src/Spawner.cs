@@ -1,7 +1,11 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public partial class Spawner : MonoBehaviour
 {
+    public GameObject modelBuilding;
+    public GameObject modelCoin;
+    private List<GameObject> buildings = new List<GameObject>();
     
 
     // Start is called before the first frame update

@@ -1,7 +1,14 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 public partial class UnlockNotificationSystem : MonoBehaviour {
+	public List<Unlocker> unlockers = new List<Unlocker>();
+	public GameObject panel;
+	public Text itemName;
+	public Image itemIcon;
+	private int lastIndex;
+
 	// Use this for initialization
 	void Start () {
 		for (int i = 0; i < unlockers.Count; i++) {

@@ -1,6 +1,10 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public partial class Unlockable : MonoBehaviour {
+	public List<GameObject> enabledButton = new List<GameObject>();
+	public List<GameObject> disabledButton = new List<GameObject>();
+
 	// Use this for initialization
 	void Start () {
 		if (enabledButton.Count > 0) {
