@@ -135,7 +135,7 @@ public class DuelScene
         return Engine.Prefab(go);
     }
 
-    static HPBarManager Bar(string name)
+    public static HPBarManager Bar(string name)
     {
         var bar = Add<HPBarManager>(name);
         bar.delayedRefresh = true;
@@ -154,6 +154,30 @@ public class DuelScene
         var panel = new GameObject(name);
         panel.SetActive(false);
         return panel;
+    }
+
+    /// <summary>The game lord with its controls, panels, level manager, ads and unlock notice.</summary>
+    public static HeroGameLord GameLord()
+    {
+        var lord = Add<HeroGameLord>("GameLord");
+        var joystick = Add<JoystickController>("Controls");
+        lord.controls = joystick.transform;
+        joystick.joystickContainer = joystick.gameObject;
+        joystick.joystick = new GameObject("Knob");
+        joystick.skillButton = new GameObject("SkillButton");
+        lord.winGame = Panel("WinPanel");
+        lord.loseGame = Panel("LosePanel");
+        lord.levelManager = Add<LevelManager>("LevelManager");
+        lord.adsManager = Add<AdsManager>("AdsManager");
+        lord.adsManager.bannerAdUnitId = "banner";
+        lord.adsManager.interstitialAdUnitId = "interstitial";
+        lord.adsManager.rewarededAdUnitId = "video";
+        UnlockNotificationSystem unlocks = lord.unlockSystem = Add<UnlockNotificationSystem>("UnlockNotification");
+        unlocks.panel = Panel("UnlockPanel");
+        unlocks.itemName = Add<Text>("ItemName", unlocks.panel.transform);
+        unlocks.itemIcon = Add<Image>("ItemIcon", unlocks.panel.transform);
+        unlocks.unlockers.Add(new Unlocker { itemName = "Frost", charName = "hero", unlockId = 1, targetData = "superheroKills", minimum = 1 });
+        return lord;
     }
 
     /// <summary>The scene's objects in the order the engine starts them.</summary>
@@ -180,25 +204,11 @@ public class DuelScene
         registar.bar1 = bar1 = Bar("Bar1");
         registar.bar2 = bar2 = Bar("Bar2");
 
-        lord = registar.gameManager = Add<HeroGameLord>("GameLord");
-        lord.controls = new GameObject("Controls").transform;
-        registar.joystick = Add<JoystickController>("Joystick", lord.controls);
-        registar.joystick.joystickContainer = registar.joystick.gameObject;
-        registar.joystick.joystick = new GameObject("Knob");
-        registar.joystick.skillButton = new GameObject("SkillButton");
-        lord.winGame = winPanel = Panel("WinPanel");
-        lord.loseGame = losePanel = Panel("LosePanel");
-        lord.levelManager = Add<LevelManager>("LevelManager");
-        lord.adsManager = Add<AdsManager>("AdsManager");
-        lord.adsManager.bannerAdUnitId = "banner";
-        lord.adsManager.interstitialAdUnitId = "interstitial";
-        lord.adsManager.rewarededAdUnitId = "video";
-        lord.unlockSystem = unlocks = Add<UnlockNotificationSystem>("UnlockNotification");
-        unlocks.panel = Panel("UnlockPanel");
-        unlocks.itemName = Add<Text>("ItemName", unlocks.panel.transform);
-        unlocks.itemIcon = Add<Image>("ItemIcon", unlocks.panel.transform);
-        unlocks.unlockers.Add(new Unlocker { itemName = "Frost", charName = "hero", unlockId = 1, targetData = "superheroKills", minimum = 1 });
-
+        lord = registar.gameManager = GameLord();
+        registar.joystick = lord.controls.GetComponent<JoystickController>();
+        winPanel = lord.winGame;
+        losePanel = lord.loseGame;
+        unlocks = lord.unlockSystem;
         var cam = Add<Camera>("Camera");
         lord.cam = registar.camFollow = cam.gameObject.AddComponent<CameraFollow>();
     }

@@ -1,12 +1,21 @@
 // Stand-in for the Google Mobile Ads plug-in's API (GoogleMobileAds.Api), written for this project
 // so its scripts run without the ad network: loading and showing only change state and are logged.
-// No ad is fetched, and nothing is paid or rewarded.
+// No ad is fetched, and nothing is paid or rewarded. A load completes on the next frame, handed to
+// the main thread through MobileAdsEventExecutor as the plug-in's callbacks are.
+using System;
+using GoogleMobileAds.Common;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
     public class AdRequest
     {
+        internal static void Loaded(Action done)
+        {
+            MobileAdsEventExecutor.Initialize();
+            MobileAdsEventExecutor.ExecuteInUpdate(done);
+        }
+
         public class Builder
         {
             public AdRequest Build() => new AdRequest();
@@ -32,8 +41,11 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            isLoaded = true;
-            Debug.Log("Banner loaded: " + adUnitId);
+            AdRequest.Loaded(() =>
+            {
+                isLoaded = true;
+                Debug.Log("Banner loaded: " + adUnitId);
+            });
         }
 
         public void Show()
@@ -63,8 +75,11 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            isLoaded = true;
-            Debug.Log("Interstitial loaded: " + adUnitId);
+            AdRequest.Loaded(() =>
+            {
+                isLoaded = true;
+                Debug.Log("Interstitial loaded: " + adUnitId);
+            });
         }
 
         public void Show()
@@ -89,8 +104,11 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request, string adUnitId)
         {
             this.adUnitId = adUnitId;
-            isLoaded = true;
-            Debug.Log("Rewarded video loaded: " + adUnitId);
+            AdRequest.Loaded(() =>
+            {
+                isLoaded = true;
+                Debug.Log("Rewarded video loaded: " + adUnitId);
+            });
         }
 
         public void Show()

@@ -18,20 +18,20 @@ namespace UnityEngine
         static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>
-        /// One frame of the given real length: Start for new behaviours, physics, Update, due
+        /// One frame of the given real length: physics, Start for new behaviours, Update, due
         /// Invokes, animation events, then pending Destroys and a pending scene load.
         /// </summary>
         public static void Frame(float seconds)
         {
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
+            Physics2D.Step(Time.deltaTime);
             List<MonoBehaviour> scripts = Scripts();
             foreach (MonoBehaviour b in scripts.Where(b => b.live && !b.started))
             {
                 b.started = true;
                 Call(b, "Start");
             }
-            Physics2D.Step(Time.deltaTime);
             foreach (MonoBehaviour b in scripts.Where(b => b.live && b.started))
             {
                 Call(b, "Update");
