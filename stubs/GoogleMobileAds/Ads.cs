@@ -66,7 +66,6 @@ namespace GoogleMobileAds.Api
     {
         public readonly string adUnitId;
         public bool isLoaded;
-        public int timesShown;
 
         public InterstitialAd(string adUnitId)
         {
@@ -85,11 +84,7 @@ namespace GoogleMobileAds.Api
         public void Show()
         {
             Debug.Log("Interstitial " + (isLoaded ? "shown" : "not loaded"));
-            if (isLoaded)
-            {
-                isLoaded = false;
-                timesShown++;
-            }
+            isLoaded = false;
         }
     }
 
@@ -99,7 +94,6 @@ namespace GoogleMobileAds.Api
         public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
         public string adUnitId;
         public bool isLoaded;
-        public int timesShown;
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
@@ -114,11 +108,7 @@ namespace GoogleMobileAds.Api
         public void Show()
         {
             Debug.Log("Rewarded video " + (isLoaded ? "shown" : "not loaded"));
-            if (isLoaded)
-            {
-                isLoaded = false;
-                timesShown++;
-            }
+            isLoaded = false;
         }
     }
 }
