@@ -13,10 +13,12 @@ public class DuelScene
     public GameObject winPanel, losePanel;
     public UnlockNotificationSystem unlocks;
 
-    public static T Add<T>(string name, Transform parent = null) where T : Component
+    /// <summary>An inactive object wakes only when activated, after its fields are set.</summary>
+    public static T Add<T>(string name, Transform parent = null, bool active = true) where T : Component
     {
         var go = new GameObject(name);
         go.transform.parent = parent;
+        go.SetActive(active);
         return go.AddComponent<T>();
     }
 

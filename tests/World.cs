@@ -16,14 +16,8 @@ public abstract class World
         System.Console.SetOut(log);
     }
 
-    /// <summary>An inactive object wakes only when activated, after the test has set its fields.</summary>
-    protected static T Make<T>(string name = "object", Transform parent = null, bool active = true) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.parent = parent;
-        go.SetActive(active);
-        return go.AddComponent<T>();
-    }
+    protected static T Make<T>(string name = "object", Transform parent = null, bool active = true) where T : Component =>
+        DuelScene.Add<T>(name, parent, active);
 
     /// <summary>Frames of 0.02 s, as the example runs them.</summary>
     protected static void Run(float seconds)

@@ -26,7 +26,7 @@ namespace UnityEngine
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
             Physics2D.Step(Time.deltaTime);
-            List<MonoBehaviour> scripts = Scripts();
+            List<MonoBehaviour> scripts = All<MonoBehaviour>();
             foreach (MonoBehaviour b in scripts.Where(b => b.live && !b.started))
             {
                 b.started = true;
@@ -36,11 +36,11 @@ namespace UnityEngine
             {
                 Call(b, "Update");
             }
-            foreach (MonoBehaviour b in Scripts())
+            foreach (MonoBehaviour b in All<MonoBehaviour>())
             {
                 b.RunInvokes();
             }
-            foreach (Animator a in objects.ToList().SelectMany(g => g.components.OfType<Animator>()).Where(a => a.live))
+            foreach (Animator a in All<Animator>().Where(a => a.live))
             {
                 a.Step();
             }
@@ -90,7 +90,8 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
         }
 
-        static List<MonoBehaviour> Scripts() => objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+        /// <summary>Every component of the type in the world, taken before callers add or remove any.</summary>
+        internal static List<T> All<T>() => objects.SelectMany(g => g.components.OfType<T>()).ToList();
 
         static void DestroyNow(GameObject root)
         {

@@ -68,8 +68,7 @@ namespace UnityEngine
         public static Vector2 gravity = new Vector2(0, -9.81f);
         static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
-        static List<Collider2D> Colliders() =>
-            Engine.objects.SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.active).ToList();
+        static List<Collider2D> Colliders() => Engine.All<Collider2D>().Where(c => c.active).ToList();
 
         static bool Overlap(Collider2D a, Collider2D b)
         {
@@ -87,9 +86,9 @@ namespace UnityEngine
             }
             List<Collider2D> colliders = Colliders();
             List<Collider2D> ground = colliders.Where(c => !c.isTrigger && c.body == null).ToList();
-            foreach (Rigidbody2D rb in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList())
+            foreach (Rigidbody2D rb in Engine.All<Rigidbody2D>())
             {
-                if (!rb.simulated)
+                if (!rb.simulated || !rb.gameObject.activeInHierarchy)
                 {
                     continue;
                 }
