@@ -4,6 +4,7 @@ public partial class BackManager : MonoBehaviour
 {
     public GameObject confirmPanel;
     private bool isReady = true;
+    private float readyTime;
 
     // Start is called before the first frame update
     void Start()
@@ -14,8 +15,13 @@ public partial class BackManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // GetKey stays true every frame the key is held, so isReady plus the 0.5 s Invoke keeps
-        // one press from toggling the panel repeatedly.
+        // GetKey stays true every frame the key is held, so isReady plus the 0.5 s wait keeps
+        // one press from toggling the panel repeatedly. The wait is on unscaled time, as the
+        // panel pauses the game.
+        if (!isReady && Time.unscaledTime >= readyTime)
+        {
+            GetReady();
+        }
         if (Input.GetKey(KeyCode.Escape) && isReady)
         {
             if (confirmPanel.activeSelf) {
@@ -26,7 +32,7 @@ public partial class BackManager : MonoBehaviour
                 Show();
             }
             isReady = false;
-            Invoke("GetReady",0.5f);
+            readyTime = Time.unscaledTime + 0.5f;
         }
     }
 

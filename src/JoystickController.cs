@@ -82,7 +82,7 @@ public partial class JoystickController : MonoBehaviour, IPointerDownHandler,IPo
                 }
 
                 // Within 25 units the knob stays centred, and the fighter stops and stands up.
-                bool isDistant = Vector3.Distance(Input.mousePosition, transform.position) > 25f;
+                bool isDistant = Vector3.Distance(currentMousePosition, transform.position) > 25f;
 
                 if (isDistant)
                 {

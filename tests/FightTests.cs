@@ -261,6 +261,13 @@ public class FightTests : World
         Assert.False(hero.stats.isShielding);
         Assert.True(hero.body.velocity.y > 5);
 
+        // The stick's finger rests in the dead zone while another finger, the default pointer, is on a button.
+        Input.touches = new[] { new Touch { position = new Vector2(600, 100) }, new Touch { position = new Vector2(105, 110) } };
+        Input.mousePosition = new Vector3(600, 100);
+        Run(0.02f);
+        Assert.Equal(100, stick.joystick.transform.position.x);
+        Input.touches = new Touch[0];
+
         stick.OnPointerUp(null);
         Assert.Equal(stick.transform.position.y, stick.joystick.transform.position.y);
         Assert.False(stick.skillButton.activeSelf);

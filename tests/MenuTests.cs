@@ -59,6 +59,12 @@ public class MenuTests : World
         Assert.True(back.confirmPanel.activeSelf);
         Assert.Equal(0, Time.timeScale);
         Input.keys.Clear();
+        Run(0.6f);
+        Input.keys.Add(KeyCode.Escape);
+        Run(0.1f);
+        Assert.False(back.confirmPanel.activeSelf);
+        Assert.Equal(1, Time.timeScale);
+        back.Show();
         back.Hide();
         Assert.False(back.confirmPanel.activeSelf);
         Assert.Equal(1, Time.timeScale);

@@ -25,6 +25,7 @@ namespace UnityEngine
         {
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
+            Time.unscaledTime += seconds;
             Physics2D.Step(Time.deltaTime);
             List<MonoBehaviour> scripts = All<MonoBehaviour>();
             foreach (MonoBehaviour b in scripts.Where(b => b.live && !b.started))
@@ -80,7 +81,7 @@ namespace UnityEngine
             pendingDestroy.Clear();
             pendingScene = null;
             SceneManager.active = "";
-            Time.time = Time.deltaTime = 0;
+            Time.time = Time.deltaTime = Time.unscaledTime = 0;
             Time.timeScale = 1;
             Input.keys.Clear();
             Input.mousePosition = Vector3.zero;
@@ -141,8 +142,8 @@ namespace UnityEngine
 
     public static class Time
     {
-        /// <summary>Scaled: timeScale 0 freezes game time and Invokes.</summary>
-        public static float deltaTime, time, timeScale = 1;
+        /// <summary>Scaled: timeScale 0 freezes game time and Invokes. unscaledTime runs on regardless.</summary>
+        public static float deltaTime, time, unscaledTime, timeScale = 1;
     }
 
     public enum KeyCode { Escape = 27 }
