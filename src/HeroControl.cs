@@ -155,7 +155,7 @@ public partial class HeroControl : MonoBehaviour
     {
         float dist = 1000f;
         // dist starts at 1000, so a left hit is accepted when the right ray found no live hero.
-        RaycastHit2D hit = Physics2D.Raycast(transform.position + Vector3.right, Vector2.right, detectionRange, (int)targets);
+        RaycastHit2D hit = Physics2D.Raycast(transform.position + Vector3.right, Vector2.right, detectionRange, targets);
         if(hit.collider!=null)
         {
             if(hit.collider.GetComponent<HeroControl>())
@@ -177,7 +177,7 @@ public partial class HeroControl : MonoBehaviour
                 }
             }
         }
-        hit = Physics2D.Raycast(transform.position + Vector3.left, Vector2.left, detectionRange, (int)targets);
+        hit = Physics2D.Raycast(transform.position + Vector3.left, Vector2.left, detectionRange, targets);
         if (hit.collider != null)
         {
             if (hit.collider.GetComponent<HeroControl>())

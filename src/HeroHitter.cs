@@ -44,7 +44,7 @@ public partial class HeroHitter : MonoBehaviour {
 			LayerMask targetLayer = self.GetComponent<HeroControl>().targets; //see if the object are an opponent
 			// The layer bit must be set in the attacker's target mask.
 			if (targetLayer == (targetLayer | (1 << collision.gameObject.layer))) {
-				base.GetComponentInParent<HeroStats>().AddCombo();
+				GetComponentInParent<HeroStats>().AddCombo();
 				GameObject target = collision.gameObject;
 				target.GetComponentInParent<HeroStats>().TakeDamage(stats.attack * damageMultiplier * painIndex, painIndex * forceMultiplier);
 				// Only the sign is kept, so knockback strength does not depend on distance.

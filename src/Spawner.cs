@@ -36,7 +36,7 @@ public partial class Spawner : MonoBehaviour
                     // Coins climb linearly from point2 to the next point1, 3 units higher, plus a
                     // tent of 0.5 - |0.5 - alpha| * 4: -1.5 at alpha 0, -0.5 at 0.25 and 0.5 at
                     // 0.5.
-                    GameObject go = Instantiate(
+                    Instantiate(
                         modelCoin,
                         new Vector3(p1.point2.position.x + j,
                         p1.point2.position.y + (alpha * yPos) + (0.5f - Mathf.Abs(0.5f -alpha) * 4f) +3),
