@@ -53,7 +53,7 @@ public partial class JoystickController : MonoBehaviour, IPointerDownHandler,IPo
                     distancePos = Input.mousePosition - joystickContainer.transform.position;
                 }
 
-                Vector3 direction = new Vector3(0f, 0f, 0f);
+                Vector3 direction = Vector3.zero;
 
                 // The direction snaps to 8 ways: the dominant axis becomes ±1 and the other axis's
                 // ratio is snapped. An offset of (100, 60) gives (1, 1), and (100, 40) gives (1,

@@ -10,7 +10,7 @@ public partial class ShockWave : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Starts invisible until StartEffect grows it.
-		transform.localScale = new Vector2(0, 0);
+		transform.localScale = Vector2.zero;
 	}
 
 	public void StartEffect() {
