@@ -184,8 +184,8 @@ public partial class HeroControl : MonoBehaviour
             {
                 if (!hit.collider.GetComponent<HeroControl>().isDead)
                 {
-                    float test = Vector2.Distance(hit.collider.transform.position, transform.position);
-                    if (dist > test)
+                    float leftDist = Vector2.Distance(hit.collider.transform.position, transform.position);
+                    if (dist > leftDist)
                     {
                         target = hit.collider.gameObject;
                     }
@@ -195,8 +195,8 @@ public partial class HeroControl : MonoBehaviour
             {
                 if (!hit.collider.GetComponentInParent<HeroControl>().isDead)
                 {
-                    float test = Vector2.Distance(hit.collider.transform.position, transform.position);
-                    if (dist > test)
+                    float leftDist = Vector2.Distance(hit.collider.transform.position, transform.position);
+                    if (dist > leftDist)
                     {
                         target = hit.collider.GetComponentInParent<HeroControl>().gameObject;
                     }

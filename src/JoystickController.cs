@@ -36,16 +36,16 @@ public partial class JoystickController : MonoBehaviour, IPointerDownHandler,IPo
                     // minDist starts at int.MaxValue, so the first touch is always accepted as the
                     // first candidate.
                     float minDist = int.MaxValue;
-                    int counter = 0;
+                    int nearest = 0;
                     for (int i = 0; i < Input.touches.Length; i++)
                     {
                         if(Vector3.Distance(Input.touches[i].position,lastPointerPos)<minDist)
                         {
                             minDist = Vector3.Distance(Input.touches[i].position,lastPointerPos);
-                            counter = i;
+                            nearest = i;
                         }
                     }
-                    currentMousePosition = Input.touches[counter].position;
+                    currentMousePosition = Input.touches[nearest].position;
                     distancePos = currentMousePosition - joystickContainer.transform.position;
                 }
                 else
